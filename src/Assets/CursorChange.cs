@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CursorChange: MonoBehaviour
+{
+     public Texture2D cursorTexture;
+     public CursorMode cursorMode = CursorMode.Auto;
+     public Vector2 hotSpot = Vector2.zero;
+
+     // Use this for initialization
+     void Start ()
+     {
+          Cursor.SetCursor(cursorTexture, hotSpot, cursorMode);
+     }
+
+     void OnDestroy() {
+       Cursor.SetCursor(null, Vector2.zero, cursorMode);
+     }
+}
