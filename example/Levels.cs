@@ -68,7 +68,7 @@ public static class Levels {
     follow.catchAnnounce = Label("CatchText", "You got caught!", false);
     follow.timeAnnounce = Label("TimeText", "Time is up!", false);
     follow.smallScore = score;
-    follow.bigScore = Label("BigScore", "0", false);
+    follow.bigScore = Label("BigScore", "", false);
     follow.pauseText = Label("PauseText", "Paused", false).gameObject;
     follow.music = music;
     var timer = cam.AddComponent<Timer>();
