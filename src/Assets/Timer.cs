@@ -47,7 +47,7 @@ public class Timer: MonoBehaviour {
   private void applyTimeToSign() {
       decimal small = (decimal)currentTime;
       int big = (int)currentTime;
-      decimal smallCut = (decimal)((int)((small - big) * 100));
+      decimal smallCut = (int)((small - big) * 100);
 
       timeSignNum.text = big.ToString();
       string tmpString = smallCut.ToString("00");
