@@ -37,10 +37,10 @@ public class MenuBehaviour: MonoBehaviour {
     titleAnim.SetBool("PlayPressed", true);
     mainMenu.GetComponent<Animator>().SetTrigger("move");
 
-    StartCoroutine(waitMan());
+    StartCoroutine(waitAndLoadGame());
   }
 
-  IEnumerator waitMan () {
+  IEnumerator waitAndLoadGame () {
     yield return new WaitForSeconds(1.5f);
     Application.LoadLevel(1);
   }

@@ -71,10 +71,10 @@ public class Timer: MonoBehaviour {
 
   private void disableScoringForGirls() {
     GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("Girl");
-    foreach (GameObject enem in gameObjects) {
-        GirlControl enemControl = enem.GetComponent<GirlControl>();
-        if (enemControl != null) {
-          enemControl.timeEnded = true;
+    foreach (GameObject girl in gameObjects) {
+        GirlControl girlControl = girl.GetComponent<GirlControl>();
+        if (girlControl != null) {
+          girlControl.timeEnded = true;
         }
       }
 
